@@ -73,7 +73,13 @@ namespace ManilaToday
                 using (RegistryKey manilaToday = microsoft.CreateSubKey("ManilaToday"))
                 {
                     TargetPage = (string)manilaToday.GetValue("TargetPage", "Manila://today.page");
-                    if (!string.IsNullOrEmpty(TargetPage))
+                    // The portfolio address that ConvertPageName writes for "stock" reads back
+                    // as "stock".
+                    if (TargetPage == ConvertPageName("stock"))
+                    {
+                        TargetPage = "stock";
+                    }
+                    else if (!string.IsNullOrEmpty(TargetPage))
                     {
                         TargetPage = TargetPage.Replace(@"Manila://",string.Empty).Replace(@".page",string.Empty);
                     }

@@ -54,6 +54,21 @@ namespace ManilaToday.Tests
         }
 
         [Fact]
+        public void StockSurvivesARestartAndASecondSave()
+        {
+            Device.ResetRegistry();
+            SettingsManager settings = Start();
+            settings.TargetPage = "stock";
+            settings.SaveSettings();
+
+            SettingsManager again = Start();
+            Assert.Equal("stock", again.TargetPage);
+            again.SaveSettings();
+            Assert.Equal("Manila://inforwidget.page?page=MyPortfolio",
+                Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\ManilaToday", "TargetPage", null));
+        }
+
+        [Fact]
         public void UpdateWritesEnabledAndOrderThatGetPluginsReadsBack()
         {
             Device.ResetRegistry();
