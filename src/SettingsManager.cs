@@ -168,10 +168,7 @@ namespace ManilaToday
                     catch (Exception)
                     {
                     }
-                    // Stored orders are scaled by 100, so a stored 3 reads back as 300. Update
-                    // writes Order back unscaled, so a read-then-write round trip multiplies it by
-                    // 100.
-                    info.Order = 100 * Convert.ToInt32(Registry.GetValue(MTDFULL_ITEMS_PATH + plugin, "Order", 0));
+                    info.Order = Convert.ToInt32(Registry.GetValue(MTDFULL_ITEMS_PATH + plugin, "Order", 0));
                     info.HasOptions = Convert.ToBoolean(Registry.GetValue(MS_ITEMS_FULL_PATH + plugin, "Options", 0));
                     // The default of 0 becomes the string "0" when there is no DLL value.
                     info.DllPath = Convert.ToString(Registry.GetValue(MS_ITEMS_FULL_PATH + plugin, "DLL", 0));

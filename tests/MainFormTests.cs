@@ -23,7 +23,7 @@ namespace ManilaToday.Tests
             }
 
             PluginInfo[] plugins = new SettingsManager().GetPlugins().OrderBy(p => p.Order).ToArray();
-            Assert.Equal(new[] { 0, 100, 200 }, plugins.Select(p => p.Order));
+            Assert.Equal(new[] { 0, 1, 2 }, plugins.Select(p => p.Order));
             Assert.Equal(new[] { false, true, false }, plugins.Select(p => p.Enabled));
         }
     }

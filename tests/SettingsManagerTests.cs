@@ -82,7 +82,7 @@ namespace ManilaToday.Tests
 
             Dictionary<string, PluginInfo> read = Start().GetPlugins().ToDictionary(p => p.Name);
             Assert.True(read["calendar"].Enabled);
-            Assert.Equal(200, read["calendar"].Order);
+            Assert.Equal(2, read["calendar"].Order);
             Assert.True(read["calendar"].HasOptions);
             Assert.Equal(@"\Windows\calendar.dll", read["calendar"].DllPath);
             Assert.Equal(4, read["calendar"].Type);
